@@ -50,9 +50,10 @@ public class IAPurchaser : MonoBehaviour, IStoreListener
     private static string priceGold01Str;
     private static string priceGold02Str;
     /// <summary>
-    /// Per instance. It blocks new Buy calls until ProcessPurchase or OnPurchaseFailed clears it.
+    /// Static like the store connection, whose listener is the IAPurchaser that set it up: it blocks
+    /// new Buy calls until ProcessPurchase or OnPurchaseFailed clears it.
     /// </summary>
-    private bool m_PurchaseInProgress;
+    private static bool m_PurchaseInProgress;
 
     // receipt validation
     private CrossPlatformValidator validator;

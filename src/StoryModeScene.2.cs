@@ -407,7 +407,7 @@ public partial class StoryModeScene : MonoBehaviour
 			//Unlock Achievements
 			if (gameInfo.chapter == 1 && gameInfo.level == 2)
 			{
-				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_1", false);
+				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_01", false);
 
 				// The modes unlock only once; bModesUnlockedJustBefore marks the clear that opened
 				// them.
@@ -434,15 +434,15 @@ public partial class StoryModeScene : MonoBehaviour
 			}
 			if (totalStar >= 27)
 			{
-				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_2", false);
+				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_02", false);
 			}
 			if (totalStar >= 18)
 			{
-				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_3", false);
+				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_03", false);
 			}
 			if (totalStar >= 9)
 			{
-				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_4", false);
+				GSC.GameServiceClass.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_04", false);
 			}
 
 			//UNITY ANALYTICS
