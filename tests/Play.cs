@@ -15,6 +15,7 @@ static class Play
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
 		Analytics.events.Clear();
+		UnityEngine.Debug.lines.Clear();
 		Social.localUser.authenticated = false;
 		Social.refuseSignIn = false;
 		Social.achievements.Clear();
