@@ -61,6 +61,12 @@ static class Play
 		return Shown(name).GetComponent<Text>().text;
 	}
 
+	/// <summary>Taps a buy button and leaves the store's answer for the next frame.</summary>
+	public static void Buy(string button)
+	{
+		Shown(button).GetComponent<Button>().onClick.Invoke();
+	}
+
 	public static int Logged(string line)
 	{
 		return UnityEngine.Debug.lines.Count(l => l == line);
