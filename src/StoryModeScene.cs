@@ -187,6 +187,7 @@ public partial class StoryModeScene : MonoBehaviour {
     Image NewMapImage(string name, Transform parent) {
         GameObject obj = new GameObject(name);
         obj.transform.SetParent(parent, false);
+        obj.AddComponent<CanvasGroup>();
         obj.AddComponent<FadeIn>();
         Image img = obj.AddComponent<Image>();
         img.sprite = objSprites.sprAlpha;

@@ -156,7 +156,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -179,8 +178,6 @@ namespace UnityEngine
 		{
 			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time });
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Coroutine

@@ -45,7 +45,6 @@ namespace UnityEngine
 	{
 		public float alpha = 1f;
 		public bool blocksRaycasts = true;
-		public bool interactable = true;
 	}
 
 	public static class Resources
@@ -66,9 +65,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
-	public enum SystemLanguage { English, Korean, Japanese, Chinese, Unknown }
+	public enum SystemLanguage { English, Korean, Japanese }
 
 	public static class Application
 	{
@@ -93,7 +92,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { }
 	}

@@ -20,6 +20,7 @@ static class Play
 		Social.refuseSignIn = false;
 		Social.achievements.Clear();
 		Social.scores.Clear();
+		Application.systemLanguage = SystemLanguage.English;
 		setUp?.Invoke();
 		return new Host();
 	}

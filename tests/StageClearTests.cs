@@ -27,7 +27,20 @@ public class StageClearTests
 		Assert.Equal(stars, PlayerPrefs.GetInt("Stage1BonusGot"));
 		Assert.Equal(gold, util.GetGold());
 		Assert.Equal(gold.ToString(), Play.Text("BonusGoldValue"));
-		Assert.Equal("Moves " + swipes.Length, Play.Text("StageTotalMovesValue"));
+	}
+
+	[Theory]
+	[InlineData(SystemLanguage.English, "Moves 2", 30)]
+	[InlineData(SystemLanguage.Korean, "2 번 이동", 30)]
+	[InlineData(SystemLanguage.Japanese, "手数 2", 24)]
+	public void TheStarPanelShowsTheMovesInThePlayersLanguage(SystemLanguage language, string text, int fontSize)
+	{
+		Host host = Play.Story(1, 1, () => Application.systemLanguage = language);
+
+		Play.Swipes(host, "left", "up");
+
+		Assert.Equal(text, Play.Text("StageTotalMovesValue"));
+		Assert.Equal(fontSize, Play.Shown("StageTotalMovesValue").GetComponent<UnityEngine.UI.Text>().fontSize);
 	}
 
 	[Fact]
