@@ -24,6 +24,8 @@ public class ShopTests
 	[Fact]
 	public void AnUnpaidPurchaseGrantsNothingAndOnlyOneStartsAtATime()
 	{
+		// The store stays connected to the IAPurchaser of the scene that set it up first.
+		Play.Fresh();
 		Play.Fresh();
 
 		Play.Buy("BuyGold01Button");
