@@ -341,9 +341,6 @@ public partial class StoryModeScene : MonoBehaviour {
             GetNextCell(ref lY, ref lX, dir);
             gameInfo.charPos = new System.Drawing.Point(lX, lY);
             characterImage.transform.localPosition = GetPositionByGameMapIndex(lY, lX);
-            if(dir == DIRECTION.Left || dir == DIRECTION.Right) {
-                characterImage.transform.localEulerAngles = new Vector3(0f, (dir == DIRECTION.Right ? 180f : 0f), 0f);
-            }
 
             for(int ex = 0; ex < gameInfo.questItemArrY.Count; ex++) {
                 if((int)gameInfo.questItemArrY[ex] == lY && (int)gameInfo.questItemArrX[ex] == lX && gameInfo.mapInfo[lY, lX].Equals("P" + gameInfo.phase)) {

@@ -30,11 +30,6 @@ namespace UnityEngine
 				go.transform.SetParent(null, false);
 				go.DestroyTree();
 			}
-			else if (obj is Component c)
-			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-			}
 		}
 	}
 
@@ -154,13 +149,9 @@ namespace UnityEngine
 
 	public class RectTransform : Transform { }
 
-	public class Behaviour : Component
+	public class MonoBehaviour : Component
 	{
-	}
-
-	public class MonoBehaviour : Behaviour
-	{
-		internal bool awoken, started;
+		internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -283,7 +274,6 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = pendingAwake[0];
 				pendingAwake.RemoveAt(0);
-				mb.awoken = true;
 				CallByName(mb, "Awake");
 			}
 		}
@@ -326,11 +316,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				object r = m.Invoke(mb, null);
-				if (r is IEnumerator routine)
-				{
-					mb.StartCoroutine(routine);
-				}
+				m.Invoke(mb, null);
 			}
 			catch (TargetInvocationException e)
 			{

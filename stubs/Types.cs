@@ -41,7 +41,7 @@ namespace UnityEngine
 		public Sprite(string name) { this.name = name; }
 	}
 
-	public class CanvasGroup : Behaviour
+	public class CanvasGroup : Component
 	{
 		public float alpha = 1f;
 		public bool blocksRaycasts = true;
