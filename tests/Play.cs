@@ -46,7 +46,7 @@ static class Play
 		foreach (string direction in directions)
 		{
 			host.Swipe(direction);
-			host.Wait(3f);
+			host.Wait(5f);
 		}
 	}
 
