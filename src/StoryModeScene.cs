@@ -368,11 +368,6 @@ public partial class StoryModeScene : MonoBehaviour {
             yield return null;
         }
 
-        // A monster C that stopped before the hero came onto its cell kills the hero as well.
-        if(!isHeroDead && IsLivingMonsterAt(gameInfo.monsterCArrY, gameInfo.monsterCArrX, gameInfo.monsterCStatus, lY, lX)) {
-            ProcessMonsterHitsHero(dir, GameOverScript.CAUSEOFDEATH.MonsterC);
-        }
-
         isMoving = false;
 
         bool bPhaseCleared = !isHeroDead;
