@@ -101,11 +101,8 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
-		public static bool activated;
-
 		public static PlayGamesPlatform Activate()
 		{
-			activated = true;
 			return Instance;
 		}
 
