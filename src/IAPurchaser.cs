@@ -296,7 +296,10 @@ public class IAPurchaser : MonoBehaviour, IStoreListener
                 }
                 // An invalid receipt still returns Complete, so the store stops redelivering it,
                 // but no content is granted.
-                GameObject.Find("ShopManager").SendMessage("ShowShopPurchaseFailPopUp");
+                if (GameObject.Find("ShopManager"))
+                {
+                    GameObject.Find("ShopManager").SendMessage("ShowShopPurchaseFailPopUp");
+                }
 
                 // Invalid receipt, not unlocking content
                 return PurchaseProcessingResult.Complete;
@@ -358,8 +361,13 @@ public class IAPurchaser : MonoBehaviour, IStoreListener
     {
         string sMode  = "undefined";
         GameObject lRootGameScene = GameObject.Find("GameSceneManager");
-        // Expects GameSceneManager to exist. Components are checked in this order and the first
-        // match wins; with none of them present, the result is "undefined".
+        // Components are checked in this order and the first match wins; with no GameSceneManager
+        // or none of them present, the result is "undefined".
+        if (lRootGameScene == null)
+        {
+            return sMode;
+        }
+
         if (lRootGameScene.GetComponent<Main>() != null)
         {
             return "main";

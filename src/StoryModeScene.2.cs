@@ -44,11 +44,11 @@ public partial class StoryModeScene : MonoBehaviour
 					break;
 				case DIRECTION.Left:
 					curPosX--;
-					characterImage.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+					monsterCImages[monIdx].transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 					break;
 				case DIRECTION.Right:
 					curPosX++;
-					characterImage.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+					monsterCImages[monIdx].transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 					break;
 				default:
 					break;
@@ -207,6 +207,9 @@ public partial class StoryModeScene : MonoBehaviour
 		}
 		else
 		{
+			// Cleared before the merge pass, so the calling monster, now stopped, can merge there.
+			isMonsterCMoving[monIdx] = false;
+
 			// Merges stopped living monsters that share a cell. The first monster found on a cell
 			// survives and each later one dies, so survivors are the lowest indices.
 			for (int monArrIdx = 0; monArrIdx < gameInfo.monsterCArrY.Count; monArrIdx++)
@@ -249,9 +252,6 @@ public partial class StoryModeScene : MonoBehaviour
 					monsterYXIdx.Add(monArrIdx);
 				}
 			}
-
-			// Cleared after the merge pass, so the calling monster is not counted there as moving.
-			isMonsterCMoving[monIdx] = false;
 
 			// Only a monster that is still alive after merging can hit the hero on its cell.
 			if ((int)gameInfo.monsterCStatus[monIdx] == (int)StoryModeGameInfo.MONSTERSTATUS.Living && gameInfo.charPos.Y == (int)gameInfo.monsterCArrY[monIdx] && gameInfo.charPos.X == (int)gameInfo.monsterCArrX[monIdx])

@@ -60,9 +60,11 @@ namespace UnityEngine
 		public static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
+		/// <summary>Answers at the end of the frame, as the service answers later.</summary>
 		public static void LoadAchievements(Action<IAchievement[]> callback)
 		{
-			callback(achievements.Select(a => (IAchievement)new Achievement { id = a.Key, percentCompleted = a.Value }).ToArray());
+			IAchievement[] lLoaded = achievements.Select(a => (IAchievement)new Achievement { id = a.Key, percentCompleted = a.Value }).ToArray();
+			Engine.Later(() => callback(lLoaded));
 		}
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)

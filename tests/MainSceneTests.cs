@@ -20,6 +20,10 @@ public class MainSceneTests
 		Assert.Null(Play.Shown("SignInButton"));
 		Assert.NotNull(Play.Shown("AchievementsButton"));
 		Assert.NotNull(Play.Shown("LeaderboardsButton"));
+
+		// The next start finds both in step and sends nothing again.
+		new Host();
+		Assert.Equal(1, Play.Logged("Social achievement YOUR_ACHIEVEMENT_ID_02 100"));
 	}
 
 	[Fact]

@@ -53,6 +53,13 @@ public class ShopTests
 		Assert.Equal(new[] { "IAPGold02Verify", "IAPGold02Purchased" }, Analytics.events.Select(e => e.Key));
 		Assert.Equal(true, Analytics.events[0].Value["verified"]);
 		Assert.Equal("main", Analytics.events[1].Value["game_mode"]);
+
+		// The shop alone, with no scene root, still grants the pack.
+		GameObject.Find("GameSceneManager").SetActive(false);
+		Play.Buy("BuyGold01Button");
+		Assert.Equal(PurchaseProcessingResult.Complete, UnityPurchasing.Pay());
+		Assert.Equal(ShopManager.GOLD_PACK1_AMOUNT + ShopManager.GOLD_PACK2_AMOUNT, util.GetGold());
+		Assert.Equal("undefined", Analytics.events.Last().Value["game_mode"]);
 	}
 
 	[Fact]
@@ -92,6 +99,11 @@ public class ShopTests
 	{
 		Play.Story(1, 1);
 		Assert.StartsWith("sprHero", Play.Scene.characterImage.sprite.name);
+
+		// A forged receipt there, with no shop, is completed and grants nothing.
+		Play.Buy("HairBandButton");
+		Assert.Equal(PurchaseProcessingResult.Complete, UnityPurchasing.Pay(Application.bundleIdentifier + "/hairband/forged"));
+		Assert.Equal(0, PlayerPrefs.GetInt("BetaHairBandPurchased"));
 
 		Play.Buy("HairBandButton");
 		UnityPurchasing.Pay();

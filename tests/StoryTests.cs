@@ -51,6 +51,12 @@ public class StoryTests
 		Assert.Equal(1.2f, Play.Shown("MonsterC0").transform.localScale.x, 3);
 		Assert.Equal(1, Play.Logged("Effect MonsterCUnited"));
 		Assert.Null(Play.Shown("GameOverPopUp"));
+
+		// A monster C that stops on one that is already still merges with it too.
+		host = Play.Story(2, 8);
+		Play.Swipes(host, "down");
+		Assert.Equal(new[] { MONSTERSTATUS.Living, MONSTERSTATUS.Living, MONSTERSTATUS.Dead }, Play.Scene.gameInfo.monsterCStatus);
+		Assert.Equal(1.2f, Play.Shown("MonsterC0").transform.localScale.x, 3);
 	}
 
 	[Fact]
@@ -85,6 +91,10 @@ public class StoryTests
 		Assert.Null(Play.Shown("GameOverPopUp"));
 		Assert.Equal(start, Host.Map());
 		Assert.Equal("0", Play.Text("QuestMovesText"));
+
+		// A monster C moving right turns its own image to face right.
+		Play.Swipes(host, "right");
+		Assert.Equal(180f, Play.Shown("MonsterC0").transform.localEulerAngles.y);
 	}
 
 	[Fact]

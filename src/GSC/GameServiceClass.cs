@@ -167,10 +167,11 @@ namespace GSC
 		yield break;
 	    }
 
-	    public void GetUserAchievementsOnGameService()
+	    public void GetUserAchievementsOnGameService(Action onLoaded = null)
 	    {
 		// The callback parameter shadows the field of the same name, and only the parameter is
 		// read. The list is rebuilt from completed entries only; a null result leaves it empty.
+		// The service answers later, and onLoaded runs once the list is rebuilt.
 		Social.LoadAchievements((IAchievement[] achivementsOnGameService) =>
 					{
 					    achievementListOnGameServerArr.Clear();
@@ -183,6 +184,10 @@ namespace GSC
 							achievementListOnGameServerArr.Add(achivementsOnGameService[i].id);
 						    }
 						}
+					    }
+					    if (onLoaded != null)
+					    {
+						onLoaded();
 					    }
 					} );
 	    }
@@ -204,9 +209,14 @@ namespace GSC
 		}
 	    }
 
-	    public void CheckMismatchedAchievementAndUnlock()
+	    public void CheckMismatchedAchievementAndUnlock(bool bServerListLoaded = false)
 	    {
-		GetUserAchievementsOnGameService();
+		// The passes below need the server list, so they run again once it has loaded.
+		if (!bServerListLoaded)
+		{
+		    GetUserAchievementsOnGameService(() => CheckMismatchedAchievementAndUnlock(true));
+		    return;
+		}
 		GetUserAchievementsOnDevice();
 
 		// The first pass copies server-only unlocks onto the device. The second pass pushes
