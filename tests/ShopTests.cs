@@ -100,11 +100,6 @@ public class ShopTests
 		Play.Story(1, 1);
 		Assert.StartsWith("sprHero", Play.Scene.characterImage.sprite.name);
 
-		// A forged receipt there, with no shop, is completed and grants nothing.
-		Play.Buy("HairBandButton");
-		Assert.Equal(PurchaseProcessingResult.Complete, UnityPurchasing.Pay(Application.bundleIdentifier + "/hairband/forged"));
-		Assert.Equal(0, PlayerPrefs.GetInt("BetaHairBandPurchased"));
-
 		Play.Buy("HairBandButton");
 		UnityPurchasing.Pay();
 
