@@ -16,7 +16,7 @@ public partial class StoryModeScene : MonoBehaviour
 	/// Moves one monster C a single cell per call, then restarts itself for the next cell until it
 	/// reaches the target, or, on an infinite move, until it has passed its origin twice.
 	/// </summary>
-	System.Collections.IEnumerator MoveMonsterToNewPosition(int monIdx, int originPosX, int originPosY, int curPosX, int curPosY, int targetPosX, int targetPosY, DIRECTION dir, bool isInfiniteMove = false)
+	IEnumerator MoveMonsterToNewPosition(int monIdx, int originPosX, int originPosY, int curPosX, int curPosY, int targetPosX, int targetPosY, DIRECTION dir, bool isInfiniteMove = false)
 	{
 		isMonsterCMoving[monIdx] = true;
 
@@ -214,7 +214,7 @@ public partial class StoryModeScene : MonoBehaviour
 			// survives and each later one dies, so survivors are the lowest indices.
 			for (int monArrIdx = 0; monArrIdx < gameInfo.monsterCArrY.Count; monArrIdx++)
 			{
-				if ((int)gameInfo.monsterCStatus[monArrIdx] != (int)StoryModeGameInfo.MONSTERSTATUS.Living)
+				if (gameInfo.monsterCStatus[monArrIdx] != StoryModeGameInfo.MONSTERSTATUS.Living)
 				{
 					continue;
 				}
@@ -254,7 +254,7 @@ public partial class StoryModeScene : MonoBehaviour
 			}
 
 			// Only a monster that is still alive after merging can hit the hero on its cell.
-			if ((int)gameInfo.monsterCStatus[monIdx] == (int)StoryModeGameInfo.MONSTERSTATUS.Living && gameInfo.charPos.Y == (int)gameInfo.monsterCArrY[monIdx] && gameInfo.charPos.X == (int)gameInfo.monsterCArrX[monIdx])
+			if (gameInfo.monsterCStatus[monIdx] == StoryModeGameInfo.MONSTERSTATUS.Living && gameInfo.charPos.Y == (int)gameInfo.monsterCArrY[monIdx] && gameInfo.charPos.X == (int)gameInfo.monsterCArrX[monIdx])
 			{
 				ProcessMonsterHitsHero(dir, GameOverScript.CAUSEOFDEATH.MonsterC);
 			}

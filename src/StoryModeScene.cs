@@ -606,7 +606,7 @@ public partial class StoryModeScene : MonoBehaviour {
     void DrawMonsters(string checkPos, int i, int j, bool bDoFadeInAnimation = true) {
         for(int ex = 0; ex < gameInfo.monsterAArrY.Count; ex++) {
             if(i == (int)gameInfo.monsterAArrY[ex] && j == (int)gameInfo.monsterAArrX[ex]) {
-                if((int)gameInfo.monsterAStatus[ex] == 0) {
+                if(gameInfo.monsterAStatus[ex] == StoryModeGameInfo.MONSTERSTATUS.Living) {
                     monsterAImages[ex].sprite = objSprites.sprMonsterA[monsterAnimationIdx];
                     monsterAImages[ex].transform.localPosition = GetPositionByGameMapIndex((int)gameInfo.monsterAArrY[ex], (int)gameInfo.monsterAArrX[ex]);
 
@@ -637,7 +637,7 @@ public partial class StoryModeScene : MonoBehaviour {
 
         for(int ex = 0; ex < gameInfo.monsterBArrY.Count; ex++) {
             if(i == (int)gameInfo.monsterBArrY[ex] && j == (int)gameInfo.monsterBArrX[ex]) {
-                if((int)gameInfo.monsterBStatus[ex] == 0) {
+                if(gameInfo.monsterBStatus[ex] == StoryModeGameInfo.MONSTERSTATUS.Living) {
                     monsterBImages[ex].sprite = objSprites.sprMonsterB[monsterAnimationIdx];
                     monsterBImages[ex].transform.localPosition = GetPositionByGameMapIndex((int)gameInfo.monsterBArrY[ex], (int)gameInfo.monsterBArrX[ex]);
 
@@ -667,7 +667,7 @@ public partial class StoryModeScene : MonoBehaviour {
 
         for(int ex = 0; ex < gameInfo.monsterCArrY.Count; ex++) {
             if(i == (int)gameInfo.monsterCArrY[ex] && j == (int)gameInfo.monsterCArrX[ex]) {
-                if((int)gameInfo.monsterCStatus[ex] == 0) {
+                if(gameInfo.monsterCStatus[ex] == StoryModeGameInfo.MONSTERSTATUS.Living) {
                     monsterCImages[ex].sprite = objSprites.sprMonsterC[monsterCAnimationIdx];
                     monsterCImages[ex].transform.localPosition = GetPositionByGameMapIndex((int)gameInfo.monsterCArrY[ex], (int)gameInfo.monsterCArrX[ex]);
 
