@@ -424,7 +424,7 @@ public partial class StoryModeScene : MonoBehaviour
 			int totalStar = 0;
 			// Counts three-star stages among stages 1-27. The thresholds are checked separately,
 			// so reaching 27 also unlocks the 18 and 9 achievements.
-			for (int i = 0; i < 27; i++)
+			for (int i = 0; i < MAX_STAGE; i++)
 			{
 				int tmpBonusGot = SecuredPlayerPrefs.GetInt("Stage" + ((i + 1).ToString()) + "BonusGot", 0);
 				if (tmpBonusGot == 3)
