@@ -228,11 +228,11 @@ public partial class StoryModeScene : MonoBehaviour
 
 				int yPos = (int)gameInfo.monsterCArrY[monArrIdx];
 				int xPos = (int)gameInfo.monsterCArrX[monArrIdx];
-				string tmp = yPos.ToString("D2") + xPos.ToString("D2");
+				string cellYX = yPos.ToString("D2") + xPos.ToString("D2");
 
-				if (monsterYX.Contains(tmp))
+				if (monsterYX.Contains(cellYX))
 				{
-					int tmpIdx = monsterYX.IndexOf(tmp);
+					int cellYXIdx = monsterYX.IndexOf(cellYX);
 					gameInfo.monsterCStatus[monArrIdx] = StoryModeGameInfo.MONSTERSTATUS.Dead;
 					monsterCImages[monArrIdx].sprite = objSprites.sprAlpha;
 
@@ -241,14 +241,14 @@ public partial class StoryModeScene : MonoBehaviour
 
 					// The survivor grows to 1.2 times the larger of the two scales, capped at 1.7;
 					// e.g. 1.0 and 1.44 give 1.728, which becomes 1.7.
-					float scaleValue = ((monsterCImages[monArrIdx].transform.localScale.x > monsterCImages[((int)monsterYXIdx[tmpIdx])].transform.localScale.x) ? monsterCImages[monArrIdx].transform.localScale.x : monsterCImages[((int)monsterYXIdx[tmpIdx])].transform.localScale.x);
+					float scaleValue = ((monsterCImages[monArrIdx].transform.localScale.x > monsterCImages[((int)monsterYXIdx[cellYXIdx])].transform.localScale.x) ? monsterCImages[monArrIdx].transform.localScale.x : monsterCImages[((int)monsterYXIdx[cellYXIdx])].transform.localScale.x);
 					scaleValue *= 1.2f;
 					if (scaleValue > 1.7f) scaleValue = 1.7f;
-					monsterCImages[((int)monsterYXIdx[tmpIdx])].transform.localScale = new Vector3(scaleValue, scaleValue, scaleValue);
+					monsterCImages[((int)monsterYXIdx[cellYXIdx])].transform.localScale = new Vector3(scaleValue, scaleValue, scaleValue);
 				}
 				else
 				{
-					monsterYX.Add(tmp);
+					monsterYX.Add(cellYX);
 					monsterYXIdx.Add(monArrIdx);
 				}
 			}
@@ -633,8 +633,7 @@ public partial class StoryModeScene : MonoBehaviour
 
 	public void OnDialogClosed()
 	{
-		GameObject tmpObj = GameObject.Find("DialogPanel");
-		Destroy(tmpObj);
+		Destroy(GameObject.Find("DialogPanel"));
 
 		//Set do not show  review popup
 		if (gameInfo.chapter == 1 && gameInfo.level == 5)
@@ -671,13 +670,13 @@ public partial class StoryModeScene : MonoBehaviour
 	public void OnReviewPopUpClosed()
 	{
 
-		GameObject tmpObj = GameObject.Find("MenuPanel");
+		GameObject menuPanel = GameObject.Find("MenuPanel");
 		// Gestures come back only when no menu panel is open, so an open menu keeps them blocked.
-		if (tmpObj == null)
+		if (menuPanel == null)
 		{
 			SetStopDetectGesture(false);
 		}
-		else if (!tmpObj.gameObject.activeSelf)
+		else if (!menuPanel.gameObject.activeSelf)
 		{
 			SetStopDetectGesture(false);
 		}
