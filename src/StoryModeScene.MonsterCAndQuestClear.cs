@@ -484,10 +484,10 @@ public partial class StoryModeScene : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0f);
 
-			timePassedForQeustClearAnimation += Time.deltaTime;
-			if (timePassedForQeustClearAnimation >= 0.2f)
+			timePassedForQuestClearAnimation += Time.deltaTime;
+			if (timePassedForQuestClearAnimation >= 0.2f)
 			{
-				timePassedForQeustClearAnimation = 0f;
+				timePassedForQuestClearAnimation = 0f;
 
 				questClearImage.transform.localPosition = GetPositionByGameMapIndex(gameInfo.charPos.Y, gameInfo.charPos.X);
 				questClearImage.transform.localPosition += new Vector3(0f, 482f, 0f);

@@ -66,7 +66,7 @@ public partial class StoryModeScene : MonoBehaviour {
     int monsterCAnimationIdx;
     int questClearAnimationIdx;
     float timePassedForFrameAnimation;
-    float timePassedForQeustClearAnimation;
+    float timePassedForQuestClearAnimation;
     float timePassedForQuestCompleteAnimation;
     int questCompleteAnimationStep;
     int questCompleteMoveCount;
