@@ -235,7 +235,7 @@ public class IAPurchaser : MonoBehaviour, IStoreListener
     public string GetLocalizedPriceGold01() {
       return priceGold01Str + " " + priceGold01.ToString();
     }
-    public string GetLocalizedPriceGole02() {
+    public string GetLocalizedPriceGold02() {
       return priceGold02Str + " " + priceGold02.ToString();
     }
 

@@ -33,7 +33,7 @@ public class ShopManager : MonoBehaviour
 		if (purchaser.IsInitialized())
 		{
 			txtPriceGold01.text = purchaser.GetLocalizedPriceGold01();
-			txtPriceGold02.text = purchaser.GetLocalizedPriceGole02();
+			txtPriceGold02.text = purchaser.GetLocalizedPriceGold02();
 			txtPriceHairBand.text = purchaser.GetLocalizedPriceHairBand();
 		}
 	}
