@@ -22,7 +22,7 @@ namespace GSC
 		Authenticated
 	    }
 
-	    private IAchievement[] achivementsOnGameService;
+	    private IAchievement[] achievementsOnGameService;
 
 	    private ArrayList achievementListOnGameServerArr = new ArrayList();
 	    private ArrayList achievementListOnDeviceArr = new ArrayList();
@@ -172,16 +172,16 @@ namespace GSC
 		// The callback parameter shadows the field of the same name, and only the parameter is
 		// read. The list is rebuilt from completed entries only; a null result leaves it empty.
 		// The service answers later, and onLoaded runs once the list is rebuilt.
-		Social.LoadAchievements((IAchievement[] achivementsOnGameService) =>
+		Social.LoadAchievements((IAchievement[] achievementsOnGameService) =>
 					{
 					    achievementListOnGameServerArr.Clear();
-					    if (achivementsOnGameService != null)
+					    if (achievementsOnGameService != null)
 					    {
-						for (int i = 0; i < achivementsOnGameService.GetLength(0); i++)
+						for (int i = 0; i < achievementsOnGameService.GetLength(0); i++)
 						{
-						    if (achivementsOnGameService[i].completed)
+						    if (achievementsOnGameService[i].completed)
 						    {
-							achievementListOnGameServerArr.Add(achivementsOnGameService[i].id);
+							achievementListOnGameServerArr.Add(achievementsOnGameService[i].id);
 						    }
 						}
 					    }
@@ -198,10 +198,10 @@ namespace GSC
 		// The device record holds one character per achievement, with position i standing for id
 		// i+1 and "1" meaning unlocked. The default has 25 zeros, one for each of the 25 ids; for
 		// example, "01000..." marks id 02 as unlocked.
-		string lAchivementString = SecuredPlayerPrefs.GetString("AchivementString", "0000000000000000000000000");
-		for (int i=0; i<lAchivementString.Length; i++)
+		string lAchievementString = SecuredPlayerPrefs.GetString("AchivementString", "0000000000000000000000000");
+		for (int i=0; i<lAchievementString.Length; i++)
 		{
-		    if (lAchivementString.Substring(i, 1).Equals("1"))
+		    if (lAchievementString.Substring(i, 1).Equals("1"))
 		    {
 			// Position i maps to id i+1, so any position beyond 25 maps to "".
 			achievementListOnDeviceArr.Add(GetAchievementStrByAchievementID(i+1));
@@ -243,21 +243,21 @@ namespace GSC
 
 	    private bool IsAlreadyUnlockedAchievementOnDevice(string achStr)
 	    {
-		string lAchivementString = SecuredPlayerPrefs.GetString("AchivementString", "0000000000000000000000000");
+		string lAchievementString = SecuredPlayerPrefs.GetString("AchivementString", "0000000000000000000000000");
 		int idx = GetAchievementIDByAchievementStr(achStr);
 		// idx is 1-based. achStr must be one of the 25 known ids; otherwise idx is 0 and Substring
 		// throws ArgumentOutOfRangeException.
-		return (lAchivementString.Substring(idx - 1, 1).Equals("1")) ? true : false;
+		return (lAchievementString.Substring(idx - 1, 1).Equals("1")) ? true : false;
 	    }
 
 	    private void SetAchievementUnlockedOnDevice(string achStr)
 	    {
-		string lAchivementString = SecuredPlayerPrefs.GetString("AchivementString", "0000000000000000000000000");
+		string lAchievementString = SecuredPlayerPrefs.GetString("AchivementString", "0000000000000000000000000");
 		int idx = GetAchievementIDByAchievementStr(achStr);
 		// Replaces the single character at 1-based position idx and keeps the length. Example: idx
 		// 3 turns "00000..." into "00100...".
-		lAchivementString = lAchivementString.Substring(0, idx - 1) + "1" + lAchivementString.Substring(idx, lAchivementString.Length - idx);
-		SecuredPlayerPrefs.SetString("AchivementString", lAchivementString);
+		lAchievementString = lAchievementString.Substring(0, idx - 1) + "1" + lAchievementString.Substring(idx, lAchievementString.Length - idx);
+		SecuredPlayerPrefs.SetString("AchivementString", lAchievementString);
 		SecuredPlayerPrefs.Save();
 	    }
 
