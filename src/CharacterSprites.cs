@@ -80,8 +80,7 @@ public class CharacterSprites : MonoBehaviour
     /// </summary>
     public Sprite GetNPCSpriteByNPCIdx(int npcIdx, int sprIdx = 0)
     {
-        // sprHeroHB, sprNPCAppleNo and sprNPCGirlDead's twin arrays aside, sprHeroHB and
-        // sprNPCAppleNo are not reachable from either lookup.
+        // sprHeroHB and sprNPCAppleNo are not reachable from either lookup.
         switch (npcIdx)
         {
             default:
